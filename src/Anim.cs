@@ -1,6 +1,5 @@
 // The available animation names
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Animation names; each value must match a state or clip name in the animator, or playback by name

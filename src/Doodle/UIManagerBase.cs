@@ -32,12 +32,12 @@ namespace Doodle
 
         public UIAtlas maskAtlas;
         // 定义所有UI窗口，以窗口ID为索引，避免重复加载UI;
-        protected Dictionary<int, UIWindowBase> dicAllWindows;
-        protected Dictionary<int, UIWindowBase> dicShownWindows;
+        protected Dictionary<int, UIWindowBase> dicAllWindows = new Dictionary<int, UIWindowBase>();
+        protected Dictionary<int, UIWindowBase> dicShownWindows = new Dictionary<int, UIWindowBase>();
         protected UIWindowBase currentState;
 
-        private List<UIWindowBase> dialogQueue;
-        protected CompareBaseWindow compareWindowFun;
+        private List<UIWindowBase> dialogQueue = new List<UIWindowBase>();
+        protected CompareBaseWindow compareWindowFun = new CompareBaseWindow();
         public abstract void OnStateChange(UIWindowBase preWindow, UIWindowBase currentState);
         public abstract void DispatchEvent(string eventName, int id);
 
@@ -433,22 +433,22 @@ namespace Doodle
             var uiNextState = MakeWindowReady(navigationData.id, false);
             currentState.InternalHide(() =>
             {
-                UIManagerBase.Instance.NotifyStateChange(uiNextState);
+                var preWindow = currentState;
                 uiNextState.InternalShow(this, true, showData);
 
                 ResetLocalPositions(uiNextState);
 
                 dicShownWindows[navigationData.id] = uiNextState;
                 currentState = uiNextState;
+                UIManagerBase.Instance.NotifyStateChange(preWindow);
             });
         }
 
         private void _ShowWindowX(int id, UIWindowBase baseWindow, WindowCoreData showData = null, WindowNavigationData navigationData = null)
         {
-            // This runs before currentState is reassigned, so OnStateChange gets the incoming
-            // window as its first argument and the outgoing one as currentState, and listeners
-            // receive the outgoing one.
-            UIManagerBase.Instance.NotifyStateChange(baseWindow);
+            // The change is told once currentState is reassigned, so OnStateChange gets the window
+            // left and the window shown, and listeners receive the window shown.
+            var preWindow = currentState;
             showData = showData == null ? baseWindow.windowData : showData; //baseData will override windowshowdata
             //if is turning back, no set navigationdata
             if (navigationData != null && !showData.forceClearNavigation && !baseWindow.windowData.forceClearNavigation)
@@ -463,6 +463,7 @@ namespace Doodle
             Debug.Log("=======" + baseWindow.transform.localPosition + "  " + baseWindow);
             dicShownWindows[id] = baseWindow;
             currentState = baseWindow;
+            UIManagerBase.Instance.NotifyStateChange(preWindow);
         }
 
         public static void ResetLocalPositions(UIWindowBase baseWindow)
