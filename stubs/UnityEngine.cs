@@ -337,9 +337,10 @@ namespace UnityEngine
             {
                 foreach (GameObject go in EngineStandIn.scene)
                 {
-                    if (go.tag == "MainCamera" && go.activeInHierarchy && go.GetComponent<Camera>() != null)
+                    Camera cam = go.GetComponent<Camera>();
+                    if (go.tag == "MainCamera" && go.activeInHierarchy && cam != null)
                     {
-                        return go.GetComponent<Camera>();
+                        return cam;
                     }
                 }
                 return null;
@@ -614,13 +615,7 @@ namespace UnityEngine
                     Call(behaviour, "Start");
                 }
             }
-            foreach (MonoBehaviour behaviour in Live())
-            {
-                if (behaviour)
-                {
-                    Call(behaviour, "Update");
-                }
-            }
+            CallLive("Update");
             foreach (Routine routine in routines.ToArray())
             {
                 if (routine.owner && routine.resumeAt <= time && routines.Contains(routine))
@@ -628,13 +623,7 @@ namespace UnityEngine
                     Step(routine);
                 }
             }
-            foreach (MonoBehaviour behaviour in Live())
-            {
-                if (behaviour)
-                {
-                    Call(behaviour, "LateUpdate");
-                }
-            }
+            CallLive("LateUpdate");
             keysUp.Clear();
         }
 
@@ -658,15 +647,23 @@ namespace UnityEngine
             List<MonoBehaviour> live = new List<MonoBehaviour>();
             foreach (GameObject go in scene.ToArray())
             {
-                foreach (Component component in go.components)
+                if (go.activeInHierarchy)
                 {
-                    if (go.activeInHierarchy && component is MonoBehaviour)
-                    {
-                        live.Add((MonoBehaviour)component);
-                    }
+                    live.AddRange(go.components.FindAll(c => c is MonoBehaviour).ConvertAll(c => (MonoBehaviour)c));
                 }
             }
             return live;
+        }
+
+        static void CallLive(string methodName)
+        {
+            foreach (MonoBehaviour behaviour in Live())
+            {
+                if (behaviour)
+                {
+                    Call(behaviour, methodName);
+                }
+            }
         }
 
         internal static void Start(MonoBehaviour owner, IEnumerator body)
