@@ -220,7 +220,12 @@ public class WindowManagerTests
         Assert.Same(menu, UIManagerBase.StaticShow(path, -1, true));
 
         UIManager ui = root.AddComponent<UIManager>();
-        Assert.Same(ui.UINormalWindowRoot, UIManagerBase.StaticShow(path).transform.parent);
+        UIWindowBase shown = UIManagerBase.StaticShow(path);
+        Assert.Same(ui.UINormalWindowRoot, shown.transform.parent);
+        UIWindowBase shop = UIManagerBase.StaticShow(UICustomDefines.UIPrefabPath + "Shop");
+        Assert.Equal(Stage.Shop, shop.Key());
+        Assert.Same(shop, ui.GetGameWindow(Stage.Shop));
+        Assert.Same(shown, UIManagerBase.StaticShow(path));
     }
 
     [Fact]

@@ -254,6 +254,17 @@ namespace Doodle
                     return null;
                 }
                 winInstance = loadfObj.GetComponent<UIWindowBase>();
+                // A non-positive id, such as the -1 that StaticShow passes, caches the window
+                // under its own Key(); a window already cached there is kept and the copy dropped.
+                if (winInstance != null && id <= 0)
+                {
+                    id = winInstance.Key();
+                    if (dicAllWindows.ContainsKey(id))
+                    {
+                        Destroy(loadfObj);
+                        return dicAllWindows[id];
+                    }
+                }
                 if (winInstance != null)
                 {
                     Transform root = GetTargetRoot(winInstance.windowData.windowType);
