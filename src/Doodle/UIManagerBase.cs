@@ -41,7 +41,7 @@ namespace Doodle
         public abstract void OnStateChange(UIWindowBase preWindow, UIWindowBase currentState);
         public abstract void DispatchEvent(string eventName, int id);
 
-        private event StateChangeListener xEventListeners;
+        private event StateChangeListener stateChangeListeners;
         #region unity files
         protected override void Awake()
         {
@@ -862,20 +862,20 @@ namespace Doodle
 
         public void RegisterStateChangeListener(StateChangeListener action)
         {
-            xEventListeners += action;
+            stateChangeListeners += action;
         }
 
         public void UnRegisterStateChangeListener(StateChangeListener action)
         {
-            xEventListeners -= action;
+            stateChangeListeners -= action;
         }
 
         public void NotifyStateChange(UIWindowBase preState)
         {
             OnStateChange(preState, currentState);
-            if (xEventListeners != null)
+            if (stateChangeListeners != null)
             {
-                xEventListeners(currentState);
+                stateChangeListeners(currentState);
             }
         }
     }
