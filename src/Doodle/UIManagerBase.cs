@@ -413,7 +413,7 @@ namespace Doodle
             Debug.Log("change to next state: current=[" + currentState + "] next=" + uiNextState);
             if (currentState == null)
             {
-                _ShowWindowX(id, uiNextState, showData);
+                _ShowWindow(id, uiNextState, showData);
             }
             else
             {
@@ -425,7 +425,7 @@ namespace Doodle
                 // has finished hiding.
                 currentState.InternalHide(() =>
                 {
-                    _ShowWindowX(id, uiNextState, showData, navigationData);
+                    _ShowWindow(id, uiNextState, showData, navigationData);
                 }
                 );
             }
@@ -455,7 +455,7 @@ namespace Doodle
             });
         }
 
-        private void _ShowWindowX(int id, UIWindowBase baseWindow, WindowCoreData showData = null, WindowNavigationData navigationData = null)
+        private void _ShowWindow(int id, UIWindowBase baseWindow, WindowCoreData showData = null, WindowNavigationData navigationData = null)
         {
             // The change is told once currentState is reassigned, so OnStateChange gets the window
             // left and the window shown, and listeners receive the window shown.
