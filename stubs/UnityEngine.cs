@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (namespace UnityEngine). Unity is the host and is not rebuilt:
-// this holds only the members that the project calls, behaving as Unity does where a job depends
+// this holds only the members that the project calls, behaving as Unity does where the scripts depend
 // on it, and EngineStandIn does the host's part that a run needs (frames, key releases, Resources).
 using System;
 using System.Collections;
